@@ -70,10 +70,10 @@ namespace SmartConnectExtInstaller
                             object value = key.GetValue("InstallDir");
                             if (value != null)
                             {
-                                // InstallDir is appended to with a plain backslash. A value that
-                                // already ends in a backslash gives a doubled separator.
-                                externalLocation = value.ToString()+ @"\SmartConnectExt";
-                                sparsePkgPath = value.ToString() + @"\SmartConnectExt\SmartConnectExtPackage.msix";
+                                // A trailing backslash on InstallDir is trimmed, so the joined
+                                // paths have one separator.
+                                externalLocation = value.ToString().TrimEnd('\\') + @"\SmartConnectExt";
+                                sparsePkgPath = value.ToString().TrimEnd('\\') + @"\SmartConnectExt\SmartConnectExtPackage.msix";
                             }
                         }
                     }
