@@ -74,12 +74,19 @@ namespace SmartConnectExtInstaller
         {
             // The WMI caption is matched instead of the version number, since Windows 11 still
             // reports a major version of 10.
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT Caption FROM Win32_OperatingSystem");
-            foreach (ManagementObject os in searcher.Get())
+            // The searcher, its results and each object hold COM resources until disposed.
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT Caption FROM Win32_OperatingSystem"))
+            using (ManagementObjectCollection results = searcher.Get())
             {
-                if (((string)os["Caption"]).Contains("Windows 11"))
+                foreach (ManagementObject os in results)
                 {
-                    return true;
+                    using (os)
+                    {
+                        if (((string)os["Caption"]).Contains("Windows 11"))
+                        {
+                            return true;
+                        }
+                    }
                 }
             }
             return false;
