@@ -60,20 +60,21 @@ namespace SmartConnectExtInstaller
                     Microsoft.Win32.RegistryView registryView = Environment.Is64BitOperatingSystem ? Microsoft.Win32.RegistryView.Registry64 : Microsoft.Win32.RegistryView.Registry32;
 
                     // Read the install directory from the registry
-                    Microsoft.Win32.RegistryKey localKey = Microsoft.Win32.RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, registryView);
-
-                    string registryPath = @"Software\Evritra\ReadyFor";
-                    using (Microsoft.Win32.RegistryKey key = localKey.OpenSubKey(registryPath))
+                    using (Microsoft.Win32.RegistryKey localKey = Microsoft.Win32.RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, registryView))
                     {
-                        if (key != null)
+                        string registryPath = @"Software\Evritra\ReadyFor";
+                        using (Microsoft.Win32.RegistryKey key = localKey.OpenSubKey(registryPath))
                         {
-                            object value = key.GetValue("InstallDir");
-                            if (value != null)
+                            if (key != null)
                             {
-                                // A trailing backslash on InstallDir is trimmed, so the joined
-                                // paths have one separator.
-                                externalLocation = value.ToString().TrimEnd('\\') + @"\SmartConnectExt";
-                                sparsePkgPath = value.ToString().TrimEnd('\\') + @"\SmartConnectExt\SmartConnectExtPackage.msix";
+                                object value = key.GetValue("InstallDir");
+                                if (value != null)
+                                {
+                                    // A trailing backslash on InstallDir is trimmed, so the joined
+                                    // paths have one separator.
+                                    externalLocation = value.ToString().TrimEnd('\\') + @"\SmartConnectExt";
+                                    sparsePkgPath = value.ToString().TrimEnd('\\') + @"\SmartConnectExt\SmartConnectExtPackage.msix";
+                                }
                             }
                         }
                     }
@@ -114,19 +115,20 @@ namespace SmartConnectExtInstaller
                 IAsyncOperationWithProgress<DeploymentResult, DeploymentProgress> deploymentOperation = packageManager.AddPackageByUriAsync(sparsePkgUri, addPackageOptionsutoptions);
 
                 // Use a ManualResetEvent to wait until the operation is completed
-                ManualResetEvent opCompletedEvent = new ManualResetEvent(false);
-
-                // Completed is assigned before waiting. If the operation has already finished, the
-                // handler runs at once, so WaitOne cannot miss the signal.
-                deploymentOperation.Completed = (depProgress, status) =>
+                using (ManualResetEvent opCompletedEvent = new ManualResetEvent(false))
                 {
-                    // Signal the ManualResetEvent when the operation is completed
-                    opCompletedEvent.Set();
-                };
-                Console.WriteLine("Installing package {0}", sparsePkgPath);
+                    // Completed is assigned before waiting. If the operation has already finished, the
+                    // handler runs at once, so WaitOne cannot miss the signal.
+                    deploymentOperation.Completed = (depProgress, status) =>
+                    {
+                        // Signal the ManualResetEvent when the operation is completed
+                        opCompletedEvent.Set();
+                    };
+                    Console.WriteLine("Installing package {0}", sparsePkgPath);
 
-                // Wait until the operation is completed
-                opCompletedEvent.WaitOne();
+                    // Wait until the operation is completed
+                    opCompletedEvent.WaitOne();
+                }
 
                 if (deploymentOperation.Status == AsyncStatus.Error)
                 {
@@ -141,6 +143,7 @@ namespace SmartConnectExtInstaller
             }
             catch (Exception ex)
             {
+                Console.WriteLine("RegisterSparsePackage failed, error message: {0}", ex.Message);
                 return result;
             }
             return result;
