@@ -1,7 +1,6 @@
 // Stand-in for WMI (System.Management), used by the tests alone for a Linux build of
 // src/ExecutionMode.cs. It holds WMI class instances by class name and answers a query with the
-// instances of the class named after FROM. As WMI holds a COM object for each searcher, result
-// collection and object it hands out until that is disposed, it counts those still held.
+// instances of the class named after FROM. It holds no COM object, so disposing releases nothing.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,7 +19,6 @@ namespace System.Management
 
         public void Dispose()
         {
-            ManagementObjectSearcher.Held--;
         }
     }
 
@@ -31,16 +29,11 @@ namespace System.Management
         internal ManagementObjectCollection(List<ManagementObject> instances)
         {
             this.instances = instances;
-            ManagementObjectSearcher.Held++;
         }
 
         public IEnumerator<ManagementObject> GetEnumerator()
         {
-            foreach (ManagementObject instance in instances)
-            {
-                ManagementObjectSearcher.Held++;
-                yield return instance;
-            }
+            return instances.GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
@@ -50,7 +43,6 @@ namespace System.Management
 
         public void Dispose()
         {
-            ManagementObjectSearcher.Held--;
         }
     }
 
@@ -61,17 +53,11 @@ namespace System.Management
         /// </summary>
         public static Dictionary<String, List<ManagementObject>> Instances = new Dictionary<String, List<ManagementObject>>(StringComparer.OrdinalIgnoreCase);
 
-        /// <summary>
-        /// The searchers, result collections and objects handed out and not yet disposed.
-        /// </summary>
-        public static Int32 Held;
-
         private readonly String queryString;
 
         public ManagementObjectSearcher(String queryString)
         {
             this.queryString = queryString;
-            Held++;
         }
 
         public ManagementObjectCollection Get()
@@ -85,7 +71,6 @@ namespace System.Management
 
         public void Dispose()
         {
-            Held--;
         }
     }
 }

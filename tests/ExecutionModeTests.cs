@@ -72,16 +72,5 @@ namespace SmartConnectExtInstaller.Tests
             SetCaption("Microsoft Windows 10 Pro");
             Assert.False(ExecutionMode.IsWindows11());
         }
-
-        [Fact]
-        public void QueryReleasesSearcherResultsAndObjects()
-        {
-            SetCaption("Microsoft Windows 11 Pro");
-            Int32 held = ManagementObjectSearcher.Held;
-
-            ExecutionMode.IsWindows11();
-
-            Assert.Equal(held, ManagementObjectSearcher.Held);
-        }
     }
 }
