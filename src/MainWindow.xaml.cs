@@ -107,12 +107,12 @@ namespace SmartConnectExtInstaller
                 Console.WriteLine("  msix Uri {0}", sparsePkgUri);
 
                 PackageManager packageManager = new PackageManager();
-                AddPackageOptions addPackageOptionsutoptions = new AddPackageOptions();
+                AddPackageOptions addPackageOptions = new AddPackageOptions();
                 // The external location lets the sparse package refer to the files installed in
                 // that folder.
-                addPackageOptionsutoptions.ExternalLocationUri = uri;
+                addPackageOptions.ExternalLocationUri = uri;
 
-                IAsyncOperationWithProgress<DeploymentResult, DeploymentProgress> deploymentOperation = packageManager.AddPackageByUriAsync(sparsePkgUri, addPackageOptionsutoptions);
+                IAsyncOperationWithProgress<DeploymentResult, DeploymentProgress> deploymentOperation = packageManager.AddPackageByUriAsync(sparsePkgUri, addPackageOptions);
 
                 // Use a ManualResetEvent to wait until the operation is completed
                 using (ManualResetEvent opCompletedEvent = new ManualResetEvent(false))
